@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that can receive a hit implements Hit.
+/// </summary>
+public interface IDamagable<DamageObject>
+{
+    void Hit(DamageObject DO);
+}

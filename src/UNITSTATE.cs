@@ -1,0 +1,8 @@
+/// <summary>
+/// Order sets the int values; IDLE = 0 is the default.
+/// </summary>
+public enum UNITSTATE
+{
+    IDLE, WALK, JUMPING, LAND, JUMPKICK, PUNCH, KICK, ATTACK, DEFEND, HIT, DEATH, THROW, PICKUPITEM, KNOCKDOWN,
+    KNOCKDOWNGROUNDED, GROUNDPUNCH, GROUNDKICK, GROUNDHIT, STANDUP, USEWEAPON
+}
