@@ -39,6 +39,7 @@ public class UIControllerTests
     {
         Assert.Equal(1, Count("Ad: Chartboost"));
         Assert.Equal(1, Count("Sound: ItemPickup"));
+        Assert.Equal(0, Count("No sound"));
     }
 
     void OpenLevel(int lvlNumber)
