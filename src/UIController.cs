@@ -33,7 +33,7 @@ public class UIController : MonoBehaviour
     {
         // Ad failures are only logged, so the banner cannot stop the menu from starting.
         try { Adds.instance.BannerTopCenter(); }
-        catch (System.Exception e) { print(string.Empty + e); }
+        catch (System.Exception e) { print(e); }
         Chartboost.cacheInterstitial(CBLocation.Default);       
         // Restores normal time in case a previous screen left the game paused at 0.
         Time.timeScale = 1;
@@ -66,7 +66,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         modePanel.SetActive(true);
@@ -117,7 +117,7 @@ public class UIController : MonoBehaviour
                         UnityAdsHelper.ShowAd("rewardedVideo");                }
                 catch (System.Exception e)
                 {
-                    print(string.Empty + e);
+                    print(e);
                 }
                 mainMenu.SetActive(true);
                 modePanel.SetActive(false);
@@ -147,7 +147,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         // If "GameMode" is missing or unrecognised, neither branch runs and the screen stays as it
@@ -201,7 +201,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         charSelection.SetActive(true);
@@ -229,7 +229,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
     }
 
@@ -248,7 +248,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
 
         GlobalAudioPlayer.PlaySFX("ItemPickup");
@@ -272,7 +272,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         // The scale must go back to 1 before leaving, or the next scene would start frozen.
@@ -298,7 +298,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         // Reloads GamePlay with the level number that is already stored.
@@ -321,7 +321,7 @@ public class UIController : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            print(string.Empty + e);
+            print(e);
         }
         GlobalAudioPlayer.PlaySFX("ItemPickup");
         Time.timeScale = 1;
@@ -337,7 +337,7 @@ public class UIController : MonoBehaviour
             gamePlayControls.SetActive(true);
             gamePlayHud.SetActive(true);
             try { AdmobScript.Hidee(); }
-            catch (System.Exception e) { print(string.Empty + e); }
+            catch (System.Exception e) { print(e); }
             DisableAllPanels();
         }
         else if (PlayerPrefs.GetString("GameMode") == "ActionMode")
@@ -375,7 +375,7 @@ public class UIController : MonoBehaviour
             gamePlayControls.SetActive(true);
             gamePlayHud.SetActive(true);
             try { AdmobScript.Hidee(); }
-            catch (System.Exception e) { print(string.Empty + e); }
+            catch (System.Exception e) { print(e); }
             DisableAllPanels();
         }
     }
