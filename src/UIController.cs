@@ -362,8 +362,7 @@ public class UIController : MonoBehaviour
 
     IEnumerator OpenGamePlay()
     {
-        AsyncOperation asyncLoad;
-        asyncLoad = SceneManager.LoadSceneAsync("GamePlay");
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("GamePlay");
         while (!asyncLoad.isDone)
         {
             yield return null;
@@ -382,8 +381,7 @@ public class UIController : MonoBehaviour
 
     IEnumerator OpenMainMenu()
     {
-        AsyncOperation asyncLoad;
-        asyncLoad = SceneManager.LoadSceneAsync("MainMenu");
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("MainMenu");
         while (!asyncLoad.isDone)
         {
             yield return null;
