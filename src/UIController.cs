@@ -336,7 +336,7 @@ public class UIController : MonoBehaviour
             gM.CreateFreeModeEnemy();
             gamePlayControls.SetActive(true);
             gamePlayHud.SetActive(true);
-            try { AdmobScript.Hidee(); }
+            try { AdmobScript.HideBanner(); }
             catch (System.Exception e) { print(e); }
             DisableAllPanels();
         }
@@ -373,7 +373,7 @@ public class UIController : MonoBehaviour
         {           
             gamePlayControls.SetActive(true);
             gamePlayHud.SetActive(true);
-            try { AdmobScript.Hidee(); }
+            try { AdmobScript.HideBanner(); }
             catch (System.Exception e) { print(e); }
             DisableAllPanels();
         }

@@ -54,7 +54,7 @@ public class AdmobScript
         Console.WriteLine("Ad: AdMob interstitial");
     }
 
-    public static void Hidee()
+    public static void HideBanner()
     {
         Console.WriteLine("Banner hidden");
     }
